@@ -10,9 +10,11 @@ public class GameManager : MonoBehaviour {
 	SpawnPoint randomFreeSpawnpoint(){
 		if(spawnPoints.Length>0){
 			int r=0;
+			bool free=false;
+			foreach(SpawnPoint s in spawnPoints) free |= s.awalable();
 			do {
-				r = (int)(Random.value*spawnPoints.Length);
-			}while(!spawnPoints[r].awalable());
+				r = Random.Range(0,spawnPoints.Length);
+			}while(free && !spawnPoints[r].awalable());
 			return spawnPoints[r];
 		}
 		return null;

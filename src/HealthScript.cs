@@ -64,6 +64,8 @@ public class HealthScript : MonoBehaviour {
 	}
 	
 	public void takeDamage(int dmg){
+		if(!isAlive())
+			return;
 		if(Network.peerType == NetworkPeerType.Disconnected || networkView.isMine)
 			_inhealth -= dmg;
 		

@@ -52,15 +52,14 @@ public class NetworkDemoGui : MonoBehaviour {
 			
 			if (GUILayout.Button ("Start Server"))
 			{
-				showgui=false;
-				Network.InitializeServer(8, listeningPort, false);
+				showgui = Network.InitializeServer(8, listeningPort, false) != NetworkConnectionError.NoError;
 			}
 			
 			if (GUILayout.Button ("Connect"))
 			{
 				NetworkConnectionError error = Network.Connect(remoteIp,  remotePort);
 				Debug.Log(error);
-				showgui=false;
+				showgui = error != NetworkConnectionError.NoError;
 				PlayerPrefs.SetString("LastserverIp", remoteIp);
 			}
 

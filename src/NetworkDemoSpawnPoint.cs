@@ -9,7 +9,7 @@ public class NetworkDemoSpawnPoint : MonoBehaviour {
 	void Update () {
 		if (Input.GetButtonDown("Fire2")){
 			if(Network.player.ToString() != "-1"){
-				networkView.RPC("SpawnPlayer",RPCMode.Others,new object[0]);	
+				SpawnPlayer();	
 			}
 		}
 	}

@@ -16,10 +16,6 @@ public class UserScript : PlayerScript {
 
 	void Start () {
 		healthScript = GetComponent<HealthScript>();
-		normalHand.Resize(Screen.width,Screen.height);
-		firelHand.Resize(Screen.width,Screen.height);
-		hitTexture.Resize(Screen.width,Screen.height);
-		deathTexture.Resize(Screen.width,Screen.height);
 	}
 
 	void Update () {

@@ -1,5 +1,4 @@
 // A plain stand-in for the Unity engine's network: one peer inside this process, with no sockets.
-using System;
 using System.Linq;
 
 namespace UnityEngine {
@@ -8,8 +7,6 @@ namespace UnityEngine {
 	public enum NetworkConnectionError { NoError }
 
 	public enum NetworkDisconnection { Disconnected }
-
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
 
 	public struct NetworkPlayer {
 		internal int index;
@@ -56,12 +53,5 @@ namespace UnityEngine {
 	public class NetworkView : Behaviour {
 		public NetworkPlayer owner;
 		public bool isMine => owner.Equals(Network.player);
-
-		public void RPC (string name, RPCMode mode, params object[] args) {
-			if (mode >= RPCMode.All || mode == RPCMode.Server && Network.peerType == NetworkPeerType.Server)
-				Host.Send(gameObject, name, args);
-			else
-				Console.WriteLine("RPC " + name + " " + mode);
-		}
 	}
 }

@@ -200,7 +200,7 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random r = new System.Random();
-		public static float value => r.Next(1 << 24) / (float)(1 << 24);
+		public static int Range (int min, int max) => r.Next(min, max);
 	}
 
 	public static class Screen {
@@ -259,12 +259,6 @@ namespace UnityEngine {
 		public Texture2D (int width, int height) {
 			this.width = width;
 			this.height = height;
-		}
-
-		public bool Resize (int width, int height) {
-			this.width = width;
-			this.height = height;
-			return true;
 		}
 	}
 

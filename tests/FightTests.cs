@@ -67,7 +67,9 @@ public class FightTests : SceneTest {
 		Assert.False(dummy.isHit());
 		dummy.takeDamage(60);
 		p.transform.position = new Vector3(0, -8, 0);
-		Demo.run(1.9f);
+		Demo.run(0.5f);
+		dummy.takeDamage(60);
+		Demo.run(1.4f);
 		Assert.False(Demo.dummy.GetComponent<Collider>().enabled);
 		Assert.False(p.GetComponent<FPSInputController>().enabled);
 		foreach (var h in new[] { dummy, p.GetComponent<HealthScript>() })
@@ -78,6 +80,10 @@ public class FightTests : SceneTest {
 		Assert.Equal(new[] { 100, 100 }, new[] { dummy, p.GetComponent<HealthScript>() }.Select(h => h.getCurrentHealth()));
 		Assert.Equal(0, Demo.dummy.transform.position.x + p.transform.position.x);
 		Assert.Equal(3, System.Math.Abs(p.transform.position.x));
+		Assert.True(System.Threading.Tasks.Task.Run(Demo.network.GetComponent<GameManager>().getNewPos).Wait(1000));
+		dummy.takeDamage(40);
+		Demo.run(1);
+		Assert.Equal(60, dummy.getCurrentHealth());
 	}
 
 	[Theory, InlineData(false), InlineData(true)]

@@ -45,7 +45,9 @@ public class NetworkTests : SceneTest {
 		Assert.Equal(Demo.network.transform.position.ToString(), p.transform.position.ToString());
 		Assert.Same(Demo.network.GetComponent<GameManager>(), p.GetComponent<HealthScript>().manager);
 		Host.held.Add("Fire2");
-		Assert.Contains("RPC SpawnPlayer Others", output(() => Demo.run(0.02f)));
+		Demo.run(0.02f);
+		Assert.Equal(2, Host.scene.Count(g => g.GetComponent<NetPlayerScript>() != null));
+		Assert.NotSame(p.transform, Camera.mainCamera.transform.parent);
 		Host.Send(null, "OnPlayerDisconnected", Network.player);
 		Demo.run(0.02f);
 		Assert.DoesNotContain(p, Host.scene);
