@@ -47,9 +47,9 @@ public class NetPlayerScript : MonoBehaviour {
 	[RPC]
 	void shoot(){
 		if(Network.peerType == NetworkPeerType.Disconnected){
-				GameObject newBullet = (GameObject)Object.Instantiate(bullet,shootFrom.position,shootFrom.rotation);
+				Object.Instantiate(bullet,shootFrom.position,shootFrom.rotation);
 		}else{
-				GameObject newBullet = (GameObject)Network.Instantiate(bullet,shootFrom.position,shootFrom.rotation,0);
+				Network.Instantiate(bullet,shootFrom.position,shootFrom.rotation,0);
 		}
 		animScript.playShoot();
 

@@ -28,9 +28,9 @@ public class UserScript : PlayerScript {
 	[RPC]
 	void shoot(){
 		if(Network.peerType == NetworkPeerType.Disconnected){
-			GameObject newBullet = (GameObject)Object.Instantiate(bullet,shootFrom.position,shootFrom.rotation);
+			Object.Instantiate(bullet,shootFrom.position,shootFrom.rotation);
 		}else{
-			GameObject newBullet = (GameObject)Network.Instantiate(bullet,shootFrom.position,shootFrom.rotation,0);
+			Network.Instantiate(bullet,shootFrom.position,shootFrom.rotation,0);
 		}
 	}
 
