@@ -21,11 +21,6 @@ public class ImageAnimator : MonoBehaviour {
 			positonOfY[i] = pos;
 			pos += texturescale.y;
 		}
-
-		string log = "[";
-		for(int i = 0 ;i<scaleNr;i++){
-			log+= positonOfY[i]+", ";
-		}
 	}
 
 	public void startAnimation(int nr ){
