@@ -227,11 +227,8 @@ public class SwithAnimationByPosition : MonoBehaviour {
 
 	void OnSerializeNetworkView( BitStream stream ,NetworkMessageInfo info){
 		if(stream.isWriting){
-			int playAnimation=0;
-			float lastTime = Time.time;
-			playAnimation = this.playAnimation;
-	
-			lastTime = this.lastTime-Time.time;
+			int playAnimation = this.playAnimation;
+			float lastTime = this.lastTime-Time.time;
 			stream.Serialize(ref lastTime);
 			stream.Serialize(ref playAnimation);
 		}else{
